@@ -1167,12 +1167,16 @@ namespace Universal_Launcher
                 if (nick.Text == "Nick_Name")
                 {
                     info.Text = "Ви не вказали Nick_Name!";
+                    startGame.IsEnabled = true;
+                    settingsBtn.IsEnabled = true;
                     return;
                 }
 
                 if (nick.Text == "")
                 {
                     info.Text = "Ви не вказали Nick_Name!";
+                    startGame.IsEnabled = true;
+                    settingsBtn.IsEnabled = true;
                     return;
                 }
 
