@@ -80,7 +80,7 @@ namespace Universal_Launcher
                 if (Process.GetProcessesByName(Process.GetCurrentProcess().ProcessName).Length > 1)
                 {
                     MessageBox.Show("Лаунчер вже запущено!", "Launcher");
-                    Close();
+                    Environment.Exit(0); //close launcher
                     return;
                 }
 
