@@ -100,40 +100,47 @@ namespace Universal_Launcher
 
                 for (int i = 0; i < 3; i++)
                 {
-                    switch (i)
+                    try
                     {
-                        //download img news 1
-                        case 0:
-                            System.Net.WebClient wc0 = new System.Net.WebClient();
-                            byte[] raw_new0 = wc0.DownloadData(URL_IMGNEWS1);
-                            BitmapImage imageNew0 = new BitmapImage();
-                            imageNew0.BeginInit();
-                            imageNew0.StreamSource = new System.IO.MemoryStream(raw_new0);
-                            imageNew0.EndInit();
-                            imgNews1.Source = imageNew0;
-                            break;
+                        switch (i)
+                        {
+                            //download img news 1
+                            case 0:
+                                System.Net.WebClient wc0 = new System.Net.WebClient();
+                                byte[] raw_new0 = wc0.DownloadData(URL_IMGNEWS1);
+                                BitmapImage imageNew0 = new BitmapImage();
+                                imageNew0.BeginInit();
+                                imageNew0.StreamSource = new System.IO.MemoryStream(raw_new0);
+                                imageNew0.EndInit();
+                                imgNews1.Source = imageNew0;
+                                break;
 
-                        //download img news 2
-                        case 1:
-                            System.Net.WebClient wc1 = new System.Net.WebClient();
-                            byte[] raw_new1 = wc1.DownloadData(URL_IMGNEWS2);
-                            BitmapImage imageNew1 = new BitmapImage();
-                            imageNew1.BeginInit();
-                            imageNew1.StreamSource = new System.IO.MemoryStream(raw_new1);
-                            imageNew1.EndInit();
-                            imgNews2.Source = imageNew1;
-                            break;
+                            //download img news 2
+                            case 1:
+                                System.Net.WebClient wc1 = new System.Net.WebClient();
+                                byte[] raw_new1 = wc1.DownloadData(URL_IMGNEWS2);
+                                BitmapImage imageNew1 = new BitmapImage();
+                                imageNew1.BeginInit();
+                                imageNew1.StreamSource = new System.IO.MemoryStream(raw_new1);
+                                imageNew1.EndInit();
+                                imgNews2.Source = imageNew1;
+                                break;
 
-                        //download img news 3
-                        case 2:
-                            System.Net.WebClient wc2 = new System.Net.WebClient();
-                            byte[] raw_new2 = wc2.DownloadData(URL_IMGNEWS3);
-                            BitmapImage imageNew2 = new BitmapImage();
-                            imageNew2.BeginInit();
-                            imageNew2.StreamSource = new System.IO.MemoryStream(raw_new2);
-                            imageNew2.EndInit();
-                            imgNews3.Source = imageNew2;
-                            break;
+                            //download img news 3
+                            case 2:
+                                System.Net.WebClient wc2 = new System.Net.WebClient();
+                                byte[] raw_new2 = wc2.DownloadData(URL_IMGNEWS3);
+                                BitmapImage imageNew2 = new BitmapImage();
+                                imageNew2.BeginInit();
+                                imageNew2.StreamSource = new System.IO.MemoryStream(raw_new2);
+                                imageNew2.EndInit();
+                                imgNews3.Source = imageNew2;
+                                break;
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        LogsWriter($"Помилка відправлена у MainWindow | Суть помилки: {ex}");
                     }
                 }
 
