@@ -159,7 +159,7 @@ namespace Universal_Launcher
         {
             try
             {
-                SampServerInfoData info = new SampQuery(in IP_SAMPQUERY, 7777).GetServerInfo();
+                SampServerInfoData info = new SampQuery(in IP_SAMPQUERY, PORT_CONNECT).GetServerInfo();
                 online.Text = info.Players + "/" + info.MaxPlayers;
             }
             catch (Exception e)
