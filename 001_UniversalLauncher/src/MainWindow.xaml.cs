@@ -381,9 +381,10 @@ namespace Universal_Launcher
         public bool VersionTopical()
         {
             bool verify = true;
-            if (WEB_PATH_VERSION == null)
+            if (string.IsNullOrEmpty(WEB_PATH_VERSION))
             {
                 LogsWriter("Помилка відправлена у VersionTopical | Суть помилки: не вийшло отримати актуальну версію лаунчера!");
+                return verify;
             }
 
             if (LAUNCHER_VERSION == WEB_PATH_VERSION)
