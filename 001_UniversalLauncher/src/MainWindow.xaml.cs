@@ -795,9 +795,14 @@ namespace Universal_Launcher
 
                     webclient.Dispose(); //clearing
 
-                    //Clear files
+                    //Clear files, only when the game was downloaded
                     bool IsFileTtf = false;
-                    if (Directory.Exists(bin1))
+                    bool IsDownloaded = e.Error == null && !e.Cancelled;
+                    if (!IsDownloaded)
+                    {
+                        LogsWriter($"Помилка відправлена у StartDonwloadGame | Суть помилки: {e.Error}");
+                    }
+                    else if (Directory.Exists(bin1))
                     {
                         string[] fileNames = Directory.GetFiles(bin1, "*.*", SearchOption.AllDirectories);
                         {
@@ -815,14 +820,13 @@ namespace Universal_Launcher
                     }
 
                     info.Text = "Розпакування...";
-                    UnzipArchive(zipPath, bin1, IsFileTtf); //Extracting from a downloaded game archive
+                    IsCheckGame = IsDownloaded && UnzipArchive(zipPath, bin1, IsFileTtf); //Extracting from a downloaded game archive
                     File.Delete(filePath);
                 
-                    info.Text = "Завантаження гри завершено! Приємної гри!";
+                    info.Text = IsCheckGame ? "Завантаження гри завершено! Приємної гри!" : "Помилка завантаження гри! Спробуйте ще раз.";
                     startGame.Content = "Грати";
                     startGame.IsEnabled = true;
                     settingsBtn.IsEnabled = true;
-                    IsCheckGame = true;
 
                     webclient.Dispose();
                 };
@@ -833,7 +837,7 @@ namespace Universal_Launcher
             }
         }
 
-        public void UnzipArchive(string archiveFilePath, string outputDirectory, bool IsFileTtf)
+        public bool UnzipArchive(string archiveFilePath, string outputDirectory, bool IsFileTtf)
         {
             try
             {
@@ -873,10 +877,12 @@ namespace Universal_Launcher
                         }
                     }
                 }
+                return true;
             }
             catch (Exception ex)
             {
                 LogsWriter($"Помилка відправлена у UnzipArchive | Суть помилки: {ex}");
+                return false;
             }
         }
 
@@ -1131,7 +1137,11 @@ namespace Universal_Launcher
                     webclient.Dispose(); //clearing
 
                     bool IsFileTtf = false;
-                    UnzipArchive(zipPath, bin1, IsFileTtf); //Extracting from a downloaded archive
+                    if (e.Error != null || e.Cancelled || !UnzipArchive(zipPath, bin1, IsFileTtf)) //Extracting from a downloaded archive
+                    {
+                        LogsWriter($"Помилка відправлена у StartDonwloadFileSettings | Суть помилки: {e.Error}");
+                        IsCheckGame = false; //check the files again at the next press
+                    }
                     File.Delete(filePath);
                     string bin2 = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"bin\resources\");
                     switch (CLIENT_GARPHIS)
@@ -1153,7 +1163,7 @@ namespace Universal_Launcher
                     downloadInfo.RemoveAt(0); //Removes the workpiece from our list
                     if (downloadInfo.Count == 0)
                     {
-                        info.Text = "Перевірка файлів завершено! Приємної гри!";
+                        info.Text = IsCheckGame ? "Перевірка файлів завершено! Приємної гри!" : "Помилка завантаження файлів! Спробуйте ще раз.";
                         infoProcent.Text = "100%";
                         startGame.Content = "Грати";
                         startGame.IsEnabled = true;
