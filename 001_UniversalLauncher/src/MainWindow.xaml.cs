@@ -904,6 +904,7 @@ namespace Universal_Launcher
                 {
                     StreamReader reader = new StreamReader(bin1, Encoding.Default);
                     string text1 = reader.ReadToEnd();
+                    reader.Close();
 
                     WebClient wc13 = new WebClient();
                     string text2 = wc13.DownloadString(URL_CHECK_GAMES);
@@ -917,7 +918,6 @@ namespace Universal_Launcher
 
                     if (text1 == text2)
                     {
-                        reader.Close();
                         IsCheckGame = true;
 
                         //Download Garphis
@@ -940,8 +940,6 @@ namespace Universal_Launcher
                     }
                     else
                     {
-                        reader.Close();
-
                         string key = WindowsIdentity.GetCurrent().User.Value + @"\Software\AltelixRP Launcher";
                         RegistryKey rkSettingLauncher = Registry.Users.CreateSubKey(key);
                         CLIENT_GARPHIS = 1;
