@@ -977,6 +977,9 @@ namespace Universal_Launcher
             catch (Exception ex)
             {
                 LogsWriter($"Помилка відправлена у FindeGamesFile | Суть помилки: {ex}");
+                info.Text = "Не вдалося перевірити гру! Спробуйте ще раз.";
+                startGame.IsEnabled = true;
+                settingsBtn.IsEnabled = true;
             }
         }
 
