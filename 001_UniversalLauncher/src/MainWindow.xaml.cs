@@ -1202,7 +1202,7 @@ namespace Universal_Launcher
                 string bin = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, @"bin\resources\samp.exe");
                 string bin1 = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, @"bin\resources\gta_sa.exe");
 
-                if (File.Exists(bin) || File.Exists(bin1))
+                if (File.Exists(bin) && File.Exists(bin1))
                 {
                     string SID = WindowsIdentity.GetCurrent().User.Value;
                     string nickname = nick.Text;
@@ -1221,6 +1221,9 @@ namespace Universal_Launcher
                 else
                 {
                     LogsWriter("Помилка відправлена у Start | Суть помилки: файл gta_sa.exe або samp.exe не знайдено!");
+                    info.Text = "Файл gta_sa.exe або samp.exe не знайдено!";
+                    startGame.IsEnabled = true;
+                    settingsBtn.IsEnabled = true;
                 }
             }
             catch (Exception ex)
