@@ -1179,7 +1179,7 @@ namespace Universal_Launcher
             }
         }
 
-        private void Start()
+        private async void Start()
         {
             try
             {
@@ -1213,7 +1213,7 @@ namespace Universal_Launcher
                     rkGame_name.Close();
 
                     Process.Start(bin, IP_CONNECT + ":" + Convert.ToString(PORT_CONNECT));
-                    Thread.Sleep(6000);
+                    await Task.Delay(6000);
 
                     startGame.IsEnabled = true;
                     settingsBtn.IsEnabled = true;
