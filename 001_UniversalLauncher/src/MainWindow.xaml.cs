@@ -351,6 +351,7 @@ namespace Universal_Launcher
             CheckedTimeCycle = false;
             rkSettingLauncher.SetValue("TimeCycle", CheckedTimeCycle);
             ChangeToggleButton(TimeCycle, CheckedTimeCycle);
+            rkSettingLauncher.Close();
 
             startGame.IsEnabled = false;
             settingsBtn.IsEnabled = false;
@@ -618,6 +619,7 @@ namespace Universal_Launcher
                     rkSettingLauncher.SetValue("TimeCycle", CheckedTimeCycle);
                     ChangeToggleButton(TimeCycle, CheckedTimeCycle);
                 }
+                rkSettingLauncher.Close();
             }
             catch (Exception e)
             {
@@ -968,6 +970,7 @@ namespace Universal_Launcher
                         CheckedTimeCycle = false;
                         rkSettingLauncher.SetValue("TimeCycle", CheckedTimeCycle);
                         ChangeToggleButton(TimeCycle, CheckedTimeCycle);
+                        rkSettingLauncher.Close();
 
                         StartDonwloadGame();
                         return;
