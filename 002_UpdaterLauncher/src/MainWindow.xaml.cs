@@ -65,6 +65,11 @@ namespace UpdaterLauncher
                 {
                     try
                     {
+                        if (e.Error != null || e.Cancelled) //keep the installed launcher when the download failed
+                        {
+                            throw e.Error ?? new OperationCanceledException();
+                        }
+
                         string fileName = "launcher.zip";
                         string zipPath = Path.Combine(Directory.GetParent(exePath).FullName, fileName);
                         
