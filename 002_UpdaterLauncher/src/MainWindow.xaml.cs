@@ -91,6 +91,8 @@ namespace UpdaterLauncher
                     catch (Exception ex)
                     {
                         LogsWriter("Помилка відловлена у webClient_DownloadFileCompleted | Суть помилки: " + ex);
+                        MessageBox.Show("Не вдалося оновити лаунчер! Спробуйте ще раз пізніше.", "Launcher");
+                        this.Close();
                     }
                 };
             }
