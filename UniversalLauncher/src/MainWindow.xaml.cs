@@ -12,12 +12,9 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using System.Windows.Threading;
-using Universal_Launcher;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using SampQueryApi;
-using System.Threading;
 
 namespace Universal_Launcher
 {
