@@ -404,27 +404,27 @@ namespace Universal_Launcher
             {
                 string url_setting = SettingsLauncher.Settings.url_settings_json;
                 WebClient wc2 = new WebClient();
-                SettingsLauncher.FileItemSettings student = JsonConvert.DeserializeObject<SettingsLauncher.FileItemSettings>(wc2.DownloadString(url_setting));
-                if (student == null)
+                SettingsLauncher.FileItemSettings serverSettings = JsonConvert.DeserializeObject<SettingsLauncher.FileItemSettings>(wc2.DownloadString(url_setting));
+                if (serverSettings == null)
                 {
                     LogsWriter("Помилка відправлена у LoadSetting | Суть помилки: fileInfoList видав значення null");
                 }
 
-                IP_CONNECT = student.Ip;
-                IP_SAMPQUERY = student.Ip;
-                PORT_CONNECT = student.Port;
+                IP_CONNECT = serverSettings.Ip;
+                IP_SAMPQUERY = serverSettings.Ip;
+                PORT_CONNECT = serverSettings.Port;
 
-                URL_INST = student.LinkINST;
-                URL_TG = student.LinkTg;
-                URL_DS = student.LinkDs;
-                URL_YT = student.LinkYt;
-                URL_FORUM = student.LinkForum;
-                URL_SITE = student.LinkSite;
+                URL_INST = serverSettings.LinkINST;
+                URL_TG = serverSettings.LinkTg;
+                URL_DS = serverSettings.LinkDs;
+                URL_YT = serverSettings.LinkYt;
+                URL_FORUM = serverSettings.LinkForum;
+                URL_SITE = serverSettings.LinkSite;
 
-                EVENTX2 = student.Eventsx2;
+                EVENTX2 = serverSettings.Eventsx2;
         
                 //Update
-                WEB_PATH_VERSION = student.PathVersion;
+                WEB_PATH_VERSION = serverSettings.PathVersion;
             }
             catch (Exception ex)
             {
@@ -438,20 +438,20 @@ namespace Universal_Launcher
             try
             {
                 WebClient wc = new WebClient();
-                FileItem student = JsonConvert.DeserializeObject<FileItem>(wc.DownloadString(URL_TEXTNEWS));
-                if (student == null)
+                FileItem news = JsonConvert.DeserializeObject<FileItem>(wc.DownloadString(URL_TEXTNEWS));
+                if (news == null)
                 {
                     return;
                 }
             
-                textNews1.Text = student.text1;
-                URL_LINK_NEWS1 = student.linknews1;
+                textNews1.Text = news.text1;
+                URL_LINK_NEWS1 = news.linknews1;
 
-                textNews2.Text = student.text2;
-                URL_LINK_NEWS2 = student.linknews2;
+                textNews2.Text = news.text2;
+                URL_LINK_NEWS2 = news.linknews2;
 
-                textNews3.Text = student.text3;
-                URL_LINK_NEWS3 = student.linknews3;
+                textNews3.Text = news.text3;
+                URL_LINK_NEWS3 = news.linknews3;
             }
             catch (Exception ex)
             {
