@@ -403,8 +403,8 @@ namespace Universal_Launcher
             try
             {
                 string url_setting = SettingsLauncher.Settings.url_settings_json;
-                WebClient wc2 = new WebClient();
-                SettingsLauncher.FileItemSettings serverSettings = JsonConvert.DeserializeObject<SettingsLauncher.FileItemSettings>(wc2.DownloadString(url_setting));
+                WebClient wc = new WebClient();
+                SettingsLauncher.FileItemSettings serverSettings = JsonConvert.DeserializeObject<SettingsLauncher.FileItemSettings>(wc.DownloadString(url_setting));
                 if (serverSettings == null)
                 {
                     LogsWriter("Помилка відправлена у LoadSetting | Суть помилки: fileInfoList видав значення null");
@@ -905,8 +905,8 @@ namespace Universal_Launcher
                     string text1 = reader.ReadToEnd();
                     reader.Close();
 
-                    WebClient wc13 = new WebClient();
-                    string text2 = wc13.DownloadString(URL_CHECK_GAMES);
+                    WebClient wc = new WebClient();
+                    string text2 = wc.DownloadString(URL_CHECK_GAMES);
 
                     if (text2 == null)
                     {
@@ -1006,12 +1006,12 @@ namespace Universal_Launcher
                 _ => "ඞ"
             };
             progress1.Value = 100;
-            var times = new List<Task>();
+            var tasks = new List<Task>();
             foreach (var i in downloadInfo)
             {
-                times.Add(StartDonwloadFileSettings(i.url, i.nameArhive, i.path, i.text));
+                tasks.Add(StartDonwloadFileSettings(i.url, i.nameArhive, i.path, i.text));
             }
-            Task.WhenAll(times);
+            Task.WhenAll(tasks);
             IsChangeSetting = false;
         }
 
@@ -1020,34 +1020,34 @@ namespace Universal_Launcher
         /// </summary>
         public async Task CheckFilesSettings()
         {
-            string bin2 = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"bin\resources\");
+            string bin = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"bin\resources\");
             if (CheckedNewSounds)
             {
-                if (!Directory.Exists(Path.Combine(bin2, @"modloader\NewSounds\")))
+                if (!Directory.Exists(Path.Combine(bin, @"modloader\NewSounds\")))
                 {
                     downloadInfo.Add(new DownloadInfo(URL_NewSounds, "modloader\\NewSounds\\", "NewSounds.zip", "Завантаження файлів! "));
                 }
             }
             else
             {
-                if (Directory.Exists(Path.Combine(bin2, @"modloader\NewSounds\")))
+                if (Directory.Exists(Path.Combine(bin, @"modloader\NewSounds\")))
                 {
-                    Directory.Delete(Path.Combine(bin2, @"modloader\NewSounds\"), true);
+                    Directory.Delete(Path.Combine(bin, @"modloader\NewSounds\"), true);
                 }
             }
 
             if (CheckedTimeCycle)
             {
-                if (!Directory.Exists(Path.Combine(bin2, @"modloader\TimeCycle\")))
+                if (!Directory.Exists(Path.Combine(bin, @"modloader\TimeCycle\")))
                 {
                     downloadInfo.Add(new DownloadInfo(URL_TimeCycle, "modloader\\TimeCycle\\", "TimeCycle.zip", "Завантаження файлів! "));
                 }
             }
             else
             {
-                if (Directory.Exists(Path.Combine(bin2, @"modloader\TimeCycle\")))
+                if (Directory.Exists(Path.Combine(bin, @"modloader\TimeCycle\")))
                 {
-                    Directory.Delete(Path.Combine(bin2, @"modloader\TimeCycle\"), true);
+                    Directory.Delete(Path.Combine(bin, @"modloader\TimeCycle\"), true);
                 }
             }
             //Download All
@@ -1069,34 +1069,34 @@ namespace Universal_Launcher
 
         public string IsExistGarphis(int currentGarphis)
         {
-            string bin3 = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"bin\resources\");
+            string bin = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"bin\resources\");
             int deletObjFolder = 0;
             switch (currentGarphis)
             {
                 case 1:
-                    if (Directory.Exists(Path.Combine(bin3, @"modloader\Winter\")))
+                    if (Directory.Exists(Path.Combine(bin, @"modloader\Winter\")))
                     {
                         deletObjFolder++;
                         info.Text = $"Видалення сміття.. ({deletObjFolder})";
-                        Directory.Delete(Path.Combine(bin3, @"modloader\Winter\"), true);
+                        Directory.Delete(Path.Combine(bin, @"modloader\Winter\"), true);
                     }
-                    if (Directory.Exists(Path.Combine(bin3, @"modloader\HD+\")))
+                    if (Directory.Exists(Path.Combine(bin, @"modloader\HD+\")))
                     {
                         deletObjFolder++;
                         info.Text = $"Видалення сміття.. ({deletObjFolder})";
-                        Directory.Delete(Path.Combine(bin3, @"modloader\HD+\"), true);
+                        Directory.Delete(Path.Combine(bin, @"modloader\HD+\"), true);
                     }
                     return "ok";
 
                 case 2:
-                    if (!Directory.Exists(Path.Combine(bin3, @"modloader\HD+\")))
+                    if (!Directory.Exists(Path.Combine(bin, @"modloader\HD+\")))
                     {
                         return "no hd";
                     }
                     return "ok";
 
                 case 3:
-                    if (!Directory.Exists(Path.Combine(bin3, @"modloader\Winter\")))
+                    if (!Directory.Exists(Path.Combine(bin, @"modloader\Winter\")))
                     {
                         return "no snow";
                     }
