@@ -402,9 +402,8 @@ namespace Universal_Launcher
         {
             try
             {
-                string url_setting = SettingsLauncher.Settings.url_settings_json;
                 WebClient wc = new WebClient();
-                SettingsLauncher.FileItemSettings serverSettings = JsonConvert.DeserializeObject<SettingsLauncher.FileItemSettings>(wc.DownloadString(url_setting));
+                SettingsLauncher.FileItemSettings serverSettings = JsonConvert.DeserializeObject<SettingsLauncher.FileItemSettings>(wc.DownloadString(SettingsLauncher.Settings.url_settings_json));
                 if (serverSettings == null)
                 {
                     LogsWriter("Помилка відправлена у LoadSetting | Суть помилки: fileInfoList видав значення null");
@@ -496,8 +495,7 @@ namespace Universal_Launcher
                 boldtext.Foreground = (Brush)new BrushConverter().ConvertFromString("#ffae00");
                 simpletext.Inlines.Add(boldtext);
 
-                string tt = new TextRange(simpletext.ContentStart, simpletext.ContentEnd).Text;
-                ex2.Text = tt;
+                ex2.Text = new TextRange(simpletext.ContentStart, simpletext.ContentEnd).Text;
             }
             catch(Exception ex)
             {
@@ -789,7 +787,6 @@ namespace Universal_Launcher
                 //After the game is downloaded
                 webclient.DownloadFileCompleted += (s, e) =>
                 {
-                    string zipPath = filePath;
                     progress1.Value = 0;
 
                     webclient.Dispose(); //clearing
@@ -819,7 +816,7 @@ namespace Universal_Launcher
                     }
 
                     info.Text = "Розпакування...";
-                    IsCheckGame = IsDownloaded && UnzipArchive(zipPath, bin1, IsFileTtf); //Extracting from a downloaded game archive
+                    IsCheckGame = IsDownloaded && UnzipArchive(filePath, bin1, IsFileTtf); //Extracting from a downloaded game archive
                     File.Delete(filePath);
                 
                     info.Text = IsCheckGame ? "Завантаження гри завершено! Приємної гри!" : "Помилка завантаження гри! Спробуйте ще раз.";
@@ -1132,13 +1129,12 @@ namespace Universal_Launcher
                 //After the archive is downloaded
                 webclient.DownloadFileCompleted += (s, e) =>
                 {
-                    string zipPath = filePath;
                     progress1.Value = 0;
 
                     webclient.Dispose(); //clearing
 
                     bool IsFileTtf = false;
-                    if (e.Error != null || e.Cancelled || !UnzipArchive(zipPath, bin1, IsFileTtf)) //Extracting from a downloaded archive
+                    if (e.Error != null || e.Cancelled || !UnzipArchive(filePath, bin1, IsFileTtf)) //Extracting from a downloaded archive
                     {
                         LogsWriter($"Помилка відправлена у StartDonwloadFileSettings | Суть помилки: {e.Error}");
                         IsCheckGame = false; //check the files again at the next press

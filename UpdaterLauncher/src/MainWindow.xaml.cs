@@ -70,8 +70,7 @@ namespace UpdaterLauncher
                             throw e.Error ?? new OperationCanceledException();
                         }
 
-                        string fileName = "launcher.zip";
-                        string zipPath = Path.Combine(Directory.GetParent(exePath).FullName, fileName);
+                        string zipPath = Path.Combine(Directory.GetParent(exePath).FullName, "launcher.zip");
                         
                         if (Directory.Exists(exePath))
                         {
