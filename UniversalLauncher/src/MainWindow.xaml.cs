@@ -780,7 +780,7 @@ namespace Universal_Launcher
                 {
                     progress1.Value = e.ProgressPercentage;
                     info.Text = "Завантаження гри!  " + (Convert.ToDouble(e.BytesReceived) / 1024d / 1024d).ToString("0.00") + " МБ  /  " + (Convert.ToDouble(e.TotalBytesToReceive) / 1024d / 1024d).ToString("0.00") + " МБ";
-                    var myProcent = (Convert.ToDouble(e.BytesReceived) * 1024d * 1024d / (Convert.ToDouble(e.TotalBytesToReceive) * 1024d * 1024d) * 100d);
+                    var myProcent = (Convert.ToDouble(e.BytesReceived) / Convert.ToDouble(e.TotalBytesToReceive) * 100d);
                     infoProcent.Text = $"{myProcent:F0}" + "%";
                 };
 

@@ -57,7 +57,7 @@ namespace UpdaterLauncher
 
                 webClient.DownloadProgressChanged += (sender, e) =>
                 {
-                    double percent = Convert.ToDouble(e.BytesReceived) * 1024 * 1024 / (Convert.ToDouble(e.TotalBytesToReceive) * 1024 * 1024) * 100;
+                    double percent = Convert.ToDouble(e.BytesReceived) / Convert.ToDouble(e.TotalBytesToReceive) * 100;
                     infoProcent.Text = $"{percent:F0}" + "%";
                 };
 
