@@ -23,7 +23,7 @@ namespace UpdaterLauncher
             try
             {
                 InitializeComponent();
-                StartDonwloadGame();
+                StartDownloadLauncher();
             }
             catch(Exception ex)
             {
@@ -45,7 +45,7 @@ namespace UpdaterLauncher
             }
         }
         
-        private void StartDonwloadGame()
+        private void StartDownloadLauncher()
         {
             try
             {
@@ -97,7 +97,7 @@ namespace UpdaterLauncher
             }
             catch (Exception ex)
             {
-                LogsWriter("Помилка відловлена у StartDonwloadGame | Суть помилки: " + ex);
+                LogsWriter("Помилка відловлена у StartDownloadLauncher | Суть помилки: " + ex);
             }
         }
         
